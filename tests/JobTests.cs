@@ -143,13 +143,20 @@ public class JobTests : GameTest
         Begin();
         Quiet();
         Data.Speed = 1000f;
-        game.CreateHelper(4);
-        int side = Get<int>(game, "showItem");
-        Assert.False(RunUntil(() => game.helpItem.gameObject.activeSelf, 11.5f));
-        Assert.True(RunUntil(() => game.helpItem.gameObject.activeSelf, 6.5f));
         Vector3[] drops = { new Vector3(0, 400), new Vector3(300, 100), new Vector3(0, -200), new Vector3(-300, 100) };
-        AssertAt(drops[side].x, drops[side].y, game.helpItem);
-        Assert.True(RunUntil(() => !game.helpPlane.gameObject.activeSelf, 8));
+        HashSet<int> sides = new HashSet<int>();
+        for (int seed = 0; sides.Count < 4; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            game.CreateHelper(4);
+            int side = Get<int>(game, "showItem");
+            if (!sides.Add(side)) continue;
+            Assert.False(RunUntil(() => game.helpItem.gameObject.activeSelf, 11.5f));
+            Assert.True(RunUntil(() => game.helpItem.gameObject.activeSelf, 6.5f));
+            AssertAt(drops[side].x, drops[side].y, game.helpItem);
+            game.helpItem.gameObject.SetActive(false);
+            Assert.True(RunUntil(() => !game.helpPlane.gameObject.activeSelf, 8));
+        }
     }
 
     [Fact]
@@ -160,6 +167,7 @@ public class JobTests : GameTest
         game.CreateHelper(1);
         Assert.True(RunUntil(() => game.helpItem.gameObject.activeSelf, 11));
         AssertAt(0, 400, game.helpItem);
+        Assert.DoesNotContain(Shots(), b => Vector3.Distance(b.transform.position, game.helpPlane.thisPlane.position) < 0.8f);
         Assert.True(RunUntil(() => Data.Weapon == 1, 2));
         Assert.False(game.helpItem.gameObject.activeSelf);
         Assert.True(game._soundEatItem.isPlaying);
@@ -213,8 +221,10 @@ public class JobTests : GameTest
     {
         Begin();
         game.AddMyScore(30);
+        Enemies.ActiveEnemy(1, 1);
         Run("call GameController EndGame", "wait 0.5");
         Assert.False(game._myTank[0].activeSelf);
+        Assert.False(game._HPImg.parent.gameObject.activeSelf);
         Assert.Equal(30, PlayerPrefs.GetInt("BESTSCORE"));
         Assert.Equal(30, PlayerPrefs.GetInt("MyExp"));
         Assert.Equal(1, Said("RalreTixController.ShowAdsFullOver()"));
@@ -222,6 +232,7 @@ public class JobTests : GameTest
         Assert.False(game.panelSaveMe.activeSelf);
         Run("wait 0.6");
         Assert.True(game.panelSaveMe.activeSelf);
+        Assert.False(EnemyPool()[0].gameObject.activeSelf);
         Assert.Equal("1", game.txtdiamondToSave.text);
         Run("wait 0.5");
         Assert.Equal("9", game.txtTimeToSave.text);
@@ -232,7 +243,7 @@ public class JobTests : GameTest
         Assert.Equal("99", game._txtDiamondSave.text);
         Assert.False(game.panelSaveMe.activeSelf);
         Assert.Equal(100f, Data.HP);
-        Assert.True(game._myTank[0].activeSelf);
+        Assert.True(game._myTank[0].activeSelf && game._HPImg.parent.gameObject.activeSelf);
         Run("call GameController EndGame", "wait 1.1");
         Assert.Equal("2", game.txtdiamondToSave.text);
         game.ChangeDiamond(-98);
@@ -251,12 +262,17 @@ public class JobTests : GameTest
         game.AddMyScore(10);
         Run("call GameController EndGame", "wait 11");
         Assert.False(game.idScreens[6].activeSelf);
-        Run("wait 0.1");
-        Assert.True(game.idScreens[6].activeSelf);
+        Assert.True(RunUntil(() => game.idScreens[6].activeSelf, 0.2f));
         GameOverController over = game.idScreens[6].GetComponent<GameOverController>();
-        Run("wait 0.5");
-        Assert.Equal("2", over.counterTanks[1].text);
-        Assert.Equal("10", over.txtScore.text);
+        List<string> kills = new List<string>(), scores = new List<string>();
+        for (int i = 0; i < 20; i++)
+        {
+            kills.Add(over.counterTanks[1].text);
+            scores.Add(over.txtScore.text);
+            Host.Frame();
+        }
+        Assert.Equal(new[] { "0", "1", "2" }, kills.Distinct());
+        Assert.Equal(new[] { "0", "3", "6", "9", "10" }, scores.Distinct());
         Assert.Equal(1, Said("FenvoRoManage.TakeScreenShot()"));
         Run("call GameOver ShareScreenShot", "call GameOver WatchVideo", "wait 0.02");
         Assert.Equal(1, Said("FenvoRoManage.SharePicture(My Data, Do you want to win me, Are you kidding me?)"));
