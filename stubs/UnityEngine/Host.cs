@@ -88,10 +88,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
                     if (!Overlap(boxes[i], boxes[j])) continue;
-                    (Collider2D, Collider2D) pair = (boxes[i], boxes[j]);
-                    if (touching.Contains((boxes[j], boxes[i]))) pair = (boxes[j], boxes[i]);
-                    now.Add(pair);
-                    if (!touching.Contains(pair)) entered.Add(pair);
+                    now.Add((boxes[i], boxes[j]));
+                    if (!touching.Contains((boxes[i], boxes[j])) && !touching.Contains((boxes[j], boxes[i]))) entered.Add((boxes[i], boxes[j]));
                 }
             touching = now;
             foreach ((Collider2D a, Collider2D b) in entered)
@@ -173,7 +171,8 @@ namespace UnityEngine
             if (!go.activeSelf) return;
             Transform t = go.transform;
             sb.Append(' ', depth * 2).Append(go.name).Append(" (").Append(Number(t.localPosition.x)).Append(", ").Append(Number(t.localPosition.y)).Append(')');
-            if (Number(t.localEulerAngles.z) != "0" && Number(t.localEulerAngles.z) != "360") sb.Append(" turned ").Append(Number(t.localEulerAngles.z));
+            string turn = Number(t.localEulerAngles.z);
+            if (turn != "0" && turn != "360") sb.Append(" turned ").Append(turn);
             UI.Text text = go.GetComponent<UI.Text>();
             if (text != null) sb.Append(" \"").Append(text.text).Append('"');
             UI.Image image = go.GetComponent<UI.Image>();
