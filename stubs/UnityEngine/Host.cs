@@ -158,7 +158,7 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children) Collect(child.gameObject, list);
         }
 
-        // Each active object, indented under its parent: name, local position, turn, and what it shows.
+        // Each active object, indented under its parent: name, local position, turn, scale, size, and what it shows.
         public static string Print()
         {
             StringBuilder sb = new StringBuilder();
@@ -173,6 +173,10 @@ namespace UnityEngine
             sb.Append(' ', depth * 2).Append(go.name).Append(" (").Append(Number(t.localPosition.x)).Append(", ").Append(Number(t.localPosition.y)).Append(')');
             string turn = Number(t.localEulerAngles.z);
             if (turn != "0" && turn != "360") sb.Append(" turned ").Append(turn);
+            string scale = Number(t.localScale.x) + "x" + Number(t.localScale.y);
+            if (scale != "1x1") sb.Append(" scale ").Append(scale);
+            string size = t is RectTransform rect ? Number(rect.sizeDelta.x) + "x" + Number(rect.sizeDelta.y) : "0x0";
+            if (size != "0x0") sb.Append(" size ").Append(size);
             UI.Text text = go.GetComponent<UI.Text>();
             if (text != null) sb.Append(" \"").Append(text.text).Append('"');
             UI.Image image = go.GetComponent<UI.Image>();
