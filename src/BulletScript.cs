@@ -162,9 +162,8 @@ public class BulletScript : MonoBehaviour {
         {
             if (typeOfMe == 3)
             {
-                // Growth uses timeScale, not deltaTime, so it depends on frame rate and stops
-                // while the game is paused.
-                thisImg.transform.localScale += Vector3.one * 0.03f * Time.timeScale;
+                // Grows 1.8 a second (0.03 a frame at 60 fps) and stops while the game is paused.
+                thisImg.transform.localScale += Vector3.one * 1.8f * Time.deltaTime;
             }
             if (direction == 0)
             {
@@ -209,9 +208,9 @@ public class BulletScript : MonoBehaviour {
             }
             else
             {
-                // The width gain is (0.1 - counterTime) * 30 each frame, so the beam widens for
-                // the first 0.1 s and narrows after that; at counterTime 0.05 it gains 1.5 units.
-                thisImg.rectTransform.sizeDelta += new Vector2(30,0) * (0.1f - counterTime);
+                // The width gain is (0.1 - counterTime) * 1800 a second, so the beam widens for
+                // the first 0.1 s and narrows after that; at counterTime 0.05 it gains 90 a second.
+                thisImg.rectTransform.sizeDelta += new Vector2(1800,0) * (0.1f - counterTime) * Time.deltaTime;
             }
         }
     }

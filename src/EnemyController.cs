@@ -237,18 +237,14 @@ public class EnemyController : MonoBehaviour
                     }
                     else if (counterRepeat > 0)
                     {
+                        // A node with repeat count N plays N + 1 times before the next is read.
                         counterRepeat--;
-                        if (counterRepeat == 0)
-                        {
-                            indexBorn++;
-                            // Moving past the last born child throws, so the schedule has to end
-                            // with a repeating node, with counterRepeat below zero.
-                            ReadNodeBorn(_born.ChildNodes[indexBorn]);
-                        }
                     }
                     else
                     {
                         indexBorn++;
+                        // Moving past the last born child throws, so the schedule has to end
+                        // with a repeating node, with counterRepeat below zero.
                         ReadNodeBorn(_born.ChildNodes[indexBorn]);
                     }
 

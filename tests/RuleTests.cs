@@ -14,19 +14,20 @@ public class RuleTests : GameTest
         Begin();
         XmlNodeList waves = Get<XmlNode>(Enemies, "_wave").ChildNodes;
         List<int> played = new List<int>();
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i < 15; i++)
         {
             Enemies.numberEnemyOfWave = 0;
             Enemies.numberEnemyDead = 0;
             Run("wait 0.034");
             played.Add(waves.Cast<XmlNode>().ToList().IndexOf(Get<XmlNode>(Enemies, "dataWave")));
         }
-        Assert.Equal(new[] { 1, 2, 3, 2, 3 }, played.Take(5));
-        Assert.Contains(played[5], new[] { 4, 5 });
-        Assert.Equal(6, played[6]);
-        Assert.Contains(played[7], new[] { 5, 6 });
-        Assert.Equal(new[] { 7, played[7], 7 }, played.Skip(8));
-        Assert.Equal("Wave: 12", Enemies.txt_Wave.text);
+        // "2:2,3" plays three times, "1:4-5,6" twice.
+        Assert.Equal(new[] { 1, 2, 3, 2, 3, 2, 3 }, played.Take(7));
+        Assert.Contains(played[7], new[] { 4, 5 });
+        Assert.Equal(new[] { 6, played[7], 6 }, played.Skip(8).Take(3));
+        Assert.Contains(played[11], new[] { 5, 6 });
+        Assert.Equal(new[] { 7, played[11], 7 }, played.Skip(12));
+        Assert.Equal("Wave: 16", Enemies.txt_Wave.text);
     }
 
     [Fact]
