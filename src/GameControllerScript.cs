@@ -700,13 +700,12 @@ public class GameControllerScript : MonoBehaviour
         _txtDiamondSave.text = _DIAMOND.ToString();
     }
 
-    // Ma hoa so lieu
     /// <summary>
-    /// Encrypts the number.
+    /// Formats the number with a dot between groups of three digits.
     /// </summary>
     /// <returns>The number.</returns>
     /// <param name="number">Number.</param>
-    private string EncryptNumber(int number)
+    private string FormatNumber(int number)
     {
         string numberTexts = number.ToString();
         // Puts a dot every three digits from the right, so 1234567 becomes "1.234.567".
@@ -777,7 +776,7 @@ public class GameControllerScript : MonoBehaviour
         if (val < 1)
             val = 1;
         dataOfPlayer.MyScore += val;
-        _myScore.text = EncryptNumber(dataOfPlayer.MyScore);
+        _myScore.text = FormatNumber(dataOfPlayer.MyScore);
 
         // bien thanh gun .. chien et do
         dataOfPlayer.myExp += val;
