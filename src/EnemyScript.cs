@@ -6,7 +6,7 @@ public class EnemyScript : MonoBehaviour {
 	public GameObject hpBoss;
 	public GameObject hpCur;
 	bool isAvailableShot;
-	float countimerToShot;
+	float counterTimeToShot;
 	GameObject _frozen;
 	Animator _animator;
 	AudioSource _audio;
@@ -40,7 +40,7 @@ public class EnemyScript : MonoBehaviour {
 			direction = Random.Range(0,100)%2 *2;
 
 		isAvailableShot = false;
-		countimerToShot = 0;
+		counterTimeToShot = 0;
 
 		dataEnemy.Direction = direction;
 		dataEnemy.typeEnemy = idType;
@@ -234,12 +234,12 @@ public class EnemyScript : MonoBehaviour {
 				}
 				else
 				{
-					countimerToShot += Time.deltaTime;
-					if(countimerToShot>= dataEnemy.AtkSpeed)
+					counterTimeToShot += Time.deltaTime;
+					if(counterTimeToShot>= dataEnemy.AtkSpeed)
 					{
 						_audio.Play();
 						EnemyController.instance.ActiveBullet(dataEnemy.Direction,dataEnemy.typeEnemy,dataEnemy.Dame,transform.localPosition);
-						countimerToShot = 0;
+						counterTimeToShot = 0;
 					}
 				}
 			}
